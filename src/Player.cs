@@ -3,7 +3,6 @@ using Core.Events;
 using Core.Shooting;
 using pEventBus;
 using UnityEngine;
-using Health = global::Health;
 
 [RequireComponent(typeof(Health))]
 [RequireComponent(typeof(Spellbook))]

@@ -32,9 +32,8 @@ public class PlayerManager : Core.Singleton<PlayerManager>
     [DebugMethod]
     public void SetAllVirtualControllerReady()
     {
-        // The list is cleared but playerSlots are not, so slots held by earlier registrations stay
-        // taken and fewer than four may register.
         players.Clear();
+        Array.Fill(playerSlots, false);
         for (var controllerId = 0; controllerId < MaxPlayerCount; controllerId++)
         {
             RegisterPlayer(controllerId + 1, out _);

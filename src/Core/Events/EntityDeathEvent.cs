@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Core.Events
+{
+    public struct EntityDeathEvent
+    {
+        public Component entity;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.Events
+{
+    public struct PlayerScoreChangedEvent
+    {
+        public int oldScore;
+        public int newScore;
+        public int playerId;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Core.Events
+{
+    public struct PlayerSpawnedEvent
+    {
+        public Player player;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Events
+{
+    public struct RoundFinishedEvent
+    {
+        public int roundsLeft;
+        public int[] deathSequence;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Core.Input
+{
+    public enum ControllerAxis
+    {
+        LeftHorizontal,
+        LeftVertical,
+        RightHorizontal,
+        RightVertical
+    }
+}

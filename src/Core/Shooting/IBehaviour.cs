@@ -1,0 +1,5 @@
+namespace Core.Shooting {
+	public interface IBehaviour {
+		Upgrade Upgrade { get; }
+	}
+}
