@@ -137,7 +137,7 @@ public static class Program
 
     private static void ShowScene()
     {
-        Console.WriteLine($"Scene \"{SceneManager.GetActiveScene().name}\":");
+        Console.WriteLine($"Scene \"{SceneManager.GetActiveScene().name}\", screen {Screen.width}x{Screen.height} {Screen.fullScreenMode}:");
         foreach (var go in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) ShowTree(go, 1);
     }
 
@@ -157,21 +157,29 @@ public static class Program
         foreach (var component in go.GetComponents<Component>())
         {
             Console.WriteLine($"  {component.GetType().Name}");
-            for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
+            Console.Write(Fields(component, "    "));
+        }
+    }
+
+    private static string Fields(object target, string indent)
+    {
+        var text = "";
+        for (var type = target.GetType(); type != typeof(Component) && type != typeof(Object); type = type.BaseType)
+        {
+            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var name = field.Name.Replace("k__BackingField", "").Trim('<', '>');
-                    Console.WriteLine($"    {name}: {Format(field.GetValue(component))}");
-                }
+                text += $"{indent}{field.Name.Replace("k__BackingField", "").Trim('<', '>')}: {Format(field.GetValue(target))}\n";
             }
         }
+        return text;
     }
 
     private static string Format(object value) => value switch
     {
         null => "None",
-        Object o => o == null ? "None (destroyed)" : o.name,
+        Object o when o == null => "None (destroyed)",
+        Component or GameObject => ((Object)value).name,
+        Object asset => $"{asset.name} {{ {Fields(asset, "").Replace("\n", "; ")}}}",
         string s => $"\"{s}\"",
         IEnumerable items => $"[{string.Join(", ", items.Cast<object>().Take(8).Select(Format))}{(items.Cast<object>().Count() > 8 ? ", ..." : "")}]",
         _ => value.ToString()

@@ -22,6 +22,7 @@ public abstract class GameTest : IDisposable
         {
             BulletConfigurationManager.PlayerConfigs[i] = new BulletConfiguration();
         }
+        Screen.SetResolution(1920, 1080, FullScreenMode.ExclusiveFullScreen);
         Application.logMessageReceived += OnLog;
         Program.Start();
     }
@@ -41,6 +42,7 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string name) => GameObject.Find(name);
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    protected static T Get<T>(object target, string field) => (T)Scenes.Field(target.GetType(), field).GetValue(target);
 
     /// <summary>Joins controllers 1 to count in the lobby and loads "Main".</summary>
     protected static void StartMatch(int count)
