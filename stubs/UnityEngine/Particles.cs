@@ -54,12 +54,14 @@ namespace UnityEngine
         {
             public Vector3 position;
             public Vector3 startSize3D;
+            public override string ToString() => position.ToString();
         }
 
         public struct MinMaxCurve
         {
             public float constantMin, constantMax;
             public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
+            public override string ToString() => $"({constantMin:0.0}, {constantMax:0.0})";
         }
 
         public struct ShapeModule
