@@ -21,6 +21,7 @@ public static class Program
 
     private static readonly string[] joysticks = new string[PlayerManager.MaxPlayerCount];
     private static GameObject hovered;
+    private static bool sceneLoaded;
 
     public static void Main()
     {
@@ -43,19 +44,30 @@ public static class Program
         hovered = null;
         Application.QuitRequested = false;
         Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            sceneLoaded = true;
+            Console.WriteLine($"Scene \"{scene.name}\" loaded.");
+        };
         SceneManager.LoadScene("Main Menu");
-        Engine.Frame();
-        Engine.Frame();
-        Console.WriteLine($"Scene \"{SceneManager.GetActiveScene().name}\" loaded.");
+        Frame();
     }
 
-    /// <summary>Runs one command line; all but run and show are followed by one frame.</summary>
+    /// <summary>One frame, and one more after a scene load, so that the new scene has started.</summary>
+    private static void Frame()
+    {
+        sceneLoaded = false;
+        Engine.Frame();
+        if (sceneLoaded) Engine.Frame();
+    }
+
+    /// <summary>Runs one command line; all but run and show are followed by a frame.</summary>
     public static void Command(string line)
     {
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         try
         {
-            if (Run(words, string.Join(' ', words.Skip(1)))) Engine.Frame();
+            if (Run(words, string.Join(' ', words.Skip(1)))) Frame();
         }
         catch (Exception e) when (e is FormatException or IndexOutOfRangeException)
         {
@@ -104,8 +116,7 @@ public static class Program
                     ExecuteEvents.Execute<IPointerEnterHandler>(go, new PointerEventData(), (h, d) => h.OnPointerEnter((PointerEventData)d));
                 });
             case "load":
-                LoadingScreen.Instance.LoadScene(rest, () => Console.WriteLine($"Scene \"{rest}\" loaded."));
-                Engine.Frame();
+                LoadingScreen.Instance.LoadScene(rest, null);
                 return true;
             case "debug":
                 DebugMenuManager.Instance.Invoke(rest);

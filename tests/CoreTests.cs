@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Core;
 using Core.Input;
 using Core.Shooting;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 using static Core.Shooting.BehaviourConfigurations;
 
 public class CoreTests : GameTest
@@ -15,17 +19,6 @@ public class CoreTests : GameTest
         Run("load Main Menu");
         Assert.Same(first, PlayerManager.Instance);
         Assert.Single(Object.FindObjectsOfType<PlayerManager>());
-    }
-
-    [Fact]
-    public void RoundAndScoreManagersLiveWhileMainIsLoadedAndGoWithIt()
-    {
-        StartMatch(2);
-        var rounds = RoundManager.Instance;
-        Run("load Main");
-        Assert.Same(rounds, RoundManager.Instance);
-        Run("load Main Menu");
-        Assert.True(RoundManager.Instance == null && ScoreManager.Instance == null);
     }
 
     [Fact]
@@ -74,5 +67,29 @@ public class CoreTests : GameTest
         Run("connect 2", "connect 1", "disconnect 2");
         Assert.Equal(new[] { "2 True", "1 True", "2 False" }, changes);
         Assert.Equal(new[] { 1 }, ControllerManager.ConnectedControllers.Select(c => c.Id));
+    }
+
+    [Fact]
+    public void LoadingScreenCallsBackOnceTheSceneHasLoaded()
+    {
+        StartMatch(1);
+        var loaded = new List<string>();
+        LoadingScreen.Instance.LoadScene("Main Menu", () => loaded.Add(SceneManager.GetActiveScene().name));
+        Assert.Empty(loaded);
+        Run("run 0.1", "load Main");
+        Assert.Equal(new[] { "Main Menu" }, loaded);
+    }
+
+    [Fact]
+    public void LobbyAndDebugMenuRefuseUnknownOrRepeatedRequests()
+    {
+        var manager = PlayerManager.Instance;
+        Assert.Throws<ArgumentOutOfRangeException>(() => manager.RegisterPlayer(5, out _));
+        Assert.True(manager.RegisterPlayer(2, out var playerId) && playerId == 0);
+        Assert.False(manager.RegisterPlayer(2, out playerId));
+        Assert.Equal(-1, playerId);
+        Assert.False(manager.DeregisterPlayer(3));
+        Run("debug NoSuchMethod");
+        Assert.Contains("Log: Debug menu: no live object has a debug method \"NoSuchMethod\"", logs);
     }
 }

@@ -11,18 +11,17 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, float> axes = new();
         private static readonly HashSet<string> held = new(), down = new(), pressedOnce = new();
-        private static readonly HashSet<int> mouseButtons = new();
         private static string[] joysticks = Array.Empty<string>();
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
         public static bool GetButton(string buttonName) => held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
-        public static bool GetMouseButton(int button) => mouseButtons.Contains(button);
+        /// <summary>The mouse's buttons are the buttons "Mouse 0", "Mouse 1"...</summary>
+        public static bool GetMouseButton(int button) => held.Contains($"Mouse {button}");
         public static string[] GetJoystickNames() => joysticks.ToArray();
 
         // host
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-        public static void SetMouseButton(int button, bool isDown) { if (isDown) mouseButtons.Add(button); else mouseButtons.Remove(button); }
         public static void SetJoystickNames(params string[] names) => joysticks = names;
 
         /// <summary>host: the button goes down and stays held until released.</summary>
@@ -45,7 +44,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            axes.Clear(); held.Clear(); down.Clear(); pressedOnce.Clear(); mouseButtons.Clear();
+            axes.Clear(); held.Clear(); down.Clear(); pressedOnce.Clear();
             joysticks = Array.Empty<string>();
         }
     }

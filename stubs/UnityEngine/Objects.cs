@@ -37,8 +37,6 @@ namespace UnityEngine
             go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static GameObject Instantiate(GameObject original) => Engine.Clone(original, null);
-
         public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Clone(original, parent);
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -175,7 +173,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform value) => parent = value;
         public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];

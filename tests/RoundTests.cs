@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using Core.Events;
+using Core.Shooting;
+using pEventBus;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using static Core.Shooting.BehaviourConfigurations;
+
+public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventReceiver<PointDistributionDoneEvent>
+{
+    private readonly List<string> events = new();
+
+    public RoundTests() => EventBus.Register(this);
+
+    public void OnEvent(RoundFinishedEvent e) => events.Add($"{e.roundsLeft} left: {string.Join(",", e.deathSequence)}");
+    public void OnEvent(PointDistributionDoneEvent e) => events.Add("points");
+
+    private static void Scroll(int controller, int direction, int times)
+    {
+        for (var i = 0; i < times; i++) Run($"axis {controller} LeftVertical {direction}", $"axis {controller} LeftVertical 0", "run 0.3");
+    }
+
+    [Fact]
+    public void TheLastPlayerStandingEndsTheRoundAndScoresFollowTheDeathOrder()
+    {
+        StartMatch(3);
+        Run("debug KillFirstPlayer");
+        Assert.Empty(events);
+        Run("debug KillFirstPlayer", "debug PrintScore");
+        Assert.Equal(new[] { "2 left: 0,1,2", "points" }, events);
+        Assert.False(Zone.Instance.enabled);
+        Assert.Equal(new[] { 1, 2, 3 }, new[] { 0, 1, 2 }.Select(ScoreManager.Instance.GetScore));
+        Assert.Contains("Log: Player 2: 3 points", logs);
+        Run("run 0.6");
+        Assert.Null(Find("Player 2"));
+
+        Run("debug SetAllPlayersReady", "debug KillFirstPlayer", "debug KillFirstPlayer");
+        Assert.Equal("1 left: 0,1,2", events[2]);
+        Assert.Equal(new[] { 2, 4, 6 }, new[] { 0, 1, 2 }.Select(ScoreManager.Instance.GetScore));
+    }
+
+    [Fact]
+    public void TheShopListsScrollsSellsAndReadiesForTheNextRound()
+    {
+        StartMatch(2);
+        Assert.Equal(0, Find<CanvasGroup>("Shop").alpha);
+        Run("debug KillFirstPlayer");
+        Assert.Equal(1, Find<CanvasGroup>("Shop").alpha);
+        var name = Find<TMP_Text>("Spell Name 1");
+        var above = Find<TMP_Text>("More Above 1");
+        var below = Find<TMP_Text>("More Below 1");
+        Assert.Equal("Boomerang", name.text);
+        Assert.Equal("<color=#00FF00FF>2</color> / 2 points", Find<TMP_Text>("Spell Cost 1").text);
+        Assert.Equal(0.7f, above.color.a, 0.01f);
+
+        Scroll(2, -1, 1);
+        Assert.Equal("Steering spell", name.text);
+        Assert.Equal(1, above.color.a, 0.01f);
+        Scroll(2, -1, 8);
+        Assert.Equal("Damage", name.text);
+        Assert.Equal("Damage: +50%", Find<TMP_Text>("Spell Description 1").text);
+        Assert.Equal(0.7f, below.color.a, 0.01f);
+
+        Run("press 2 Down");
+        Assert.Equal(1, BulletConfigurationManager.PlayerConfigs[1].GetLevelForUpgrade(simpleDamage.Upgrade));
+        Assert.Equal(0, ScoreManager.Instance.GetScore(1));
+        Assert.Equal("Standard spell", name.text);
+
+        Run("press 1 Down");
+        Assert.Contains("Log: Player0 couldn't buy spell, points: 1", logs);
+        Scroll(1, -1, 5);
+        Assert.Equal("<color=#00FF00FF>1</color> / 1 points", Find<TMP_Text>("Spell Cost 0").text);
+        Run("press 1 Down", "press 1 Up");
+        Assert.True(BulletConfigurationManager.PlayerConfigs[0].HasUpgrade(dotShot.Upgrade));
+        Assert.Equal(0.7f, Find<TMP_Text>("Spell Name 0").color.a, 0.01f);
+
+        Run("press 2 Up", "press 1 RightShoulder", "run 1");
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Find("Player 1").GetComponent<DamageOverTimeComponent>());
+    }
+
+    [Fact]
+    public void TheGameEndsInTheMainMenuWhenTheRoundsRunOut()
+    {
+        StartMatch(2);
+        for (var round = 0; round < 3; round++) Run("debug KillFirstPlayer", "debug SetAllPlayersReady");
+        Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(new[] { "2 left: 0,1", "points", "1 left: 0,1", "points" }, events);
+        Assert.True(RoundManager.Instance == null && ScoreManager.Instance == null);
+    }
+}
