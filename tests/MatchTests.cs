@@ -16,12 +16,12 @@ public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventRe
     public MatchTests() => EventBus.Register(this);
 
     /// <summary>Drops of health bigger than one frame of burning.</summary>
-    public void OnEvent(HealthChangedEvent e)
+    void IEventReceiver<HealthChangedEvent>.OnEvent(HealthChangedEvent e)
     {
         if (e.oldValue - e.newValue > 1) hits.Add(e.oldValue - e.newValue);
     }
 
-    public void OnEvent(EntityDeathEvent e) => deaths.Add(e.entity);
+    void IEventReceiver<EntityDeathEvent>.OnEvent(EntityDeathEvent e) => deaths.Add(e.entity);
 
     private static Player[] Players => PlayerPool.Instance.GetPlayers().OrderBy(p => p.id).ToArray();
     private static SimpleBullet[] Bullets => Object.FindObjectsOfType<SimpleBullet>();

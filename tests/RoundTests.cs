@@ -15,8 +15,8 @@ public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventRe
 
     public RoundTests() => EventBus.Register(this);
 
-    public void OnEvent(RoundFinishedEvent e) => events.Add($"{e.roundsLeft} left: {string.Join(",", e.deathSequence)}");
-    public void OnEvent(PointDistributionDoneEvent e) => events.Add("points");
+    void IEventReceiver<RoundFinishedEvent>.OnEvent(RoundFinishedEvent e) => events.Add($"{e.roundsLeft} left: {string.Join(",", e.deathSequence)}");
+    void IEventReceiver<PointDistributionDoneEvent>.OnEvent(PointDistributionDoneEvent e) => events.Add("points");
 
     private static void Scroll(int controller, int direction, int times)
     {
