@@ -41,6 +41,13 @@ public class RoundManager : Singleton<RoundManager>, IEventReceiver<PlayerSpawne
     public void OnEvent(EntityDeathEvent e)
     {
         var deadPlayer = e.entity.GetComponent<Player>();
+        // A death after the round has ended, such as the last two players dying in the same
+        // frame, neither counts nor ends it again.
+        if (playerAmount <= 0)
+        {
+            return;
+        }
+
         playerAmount--;
         // deathSequence is in order of death: the first to die is at index 0.
         deathSequence.Add(deadPlayer.id);

@@ -78,7 +78,7 @@ public class ScoreManager : Core.Singleton<ScoreManager>, IEventReceiver<PlayerS
                 scores.Add(player.id, 0);
             }
 
-            RaisePlayerScoreChangedEvent(0, 0, player.id);
+            RaisePlayerScoreChangedEvent(scores[player.id], scores[player.id], player.id);
         }
     }
 

@@ -257,10 +257,11 @@ public class Shop : MonoBehaviour, IEventReceiver<PlayerSpawningDoneEvent>, IEve
 			}
 
 			// After a purchase the spell moves from new to upgradable or drops out, so the list is
-			// rebuilt. ScrollUpgrades then moves up one, clamps to the new list and redraws,
-			// unless the scroll delay is still running.
+			// rebuilt. ScrollUpgrades then moves up one, clamps to the new list and redraws; the
+			// scroll delay is cleared first so a recent scroll cannot skip that.
 			UpdateSpells(playerId);
 
+			scrollTimes[playerId] = 0;
 			ScrollUpgrades(playerId, true);
 		}
 		else

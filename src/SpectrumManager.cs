@@ -92,9 +92,9 @@ public class SpectrumManager : MonoBehaviour
 					var defaultPosition = particles[i].position * factor;
 					var defaultStartSize = particles[i].startSize3D;
 					particles[i].position = new Vector3(defaultPosition.x, defaultPosition.y, lerpValue);
-					// Height only grows: it stays at the default until the scaled value exceeds
-					// zone.startSize.
-					particles[i].startSize3D = new Vector3(defaultStartSize.x, lerpValue < zone.startSize ? defaultStartSize.y : lerpValue, defaultStartSize.z);
+					// Height follows the scaled value and falls back to the default, zone.startSize,
+					// while the value is below it.
+					particles[i].startSize3D = new Vector3(defaultStartSize.x, lerpValue < zone.startSize ? zone.startSize : lerpValue, defaultStartSize.z);
 					break;
 				}
 			}

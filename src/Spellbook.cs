@@ -48,8 +48,8 @@ public class Spellbook : MonoBehaviour
                 // start here.
                 Vector3 temppos = transform.position + Vector3.up * 1f;
 
-                Instantiate(bulletEffect.projectile, temppos, Quaternion.Euler(bulletDirection)).AddComponent<SelfDestroyTimer>();
-                Instantiate(Singleton<AssetManager>.Instance.spellcastSound.Random(), temppos, Quaternion.Euler(bulletDirection)).AddComponent<SelfDestroyTimer>();
+                Instantiate(bulletEffect.projectile, temppos, Quaternion.LookRotation(bulletDirection, Vector3.up)).AddComponent<SelfDestroyTimer>();
+                Instantiate(Singleton<AssetManager>.Instance.spellcastSound.Random(), temppos, Quaternion.LookRotation(bulletDirection, Vector3.up)).AddComponent<SelfDestroyTimer>();
                 // Level is looked up on every shot, so upgrade changes apply from the next cast.
                 int level = configuration.GetLevelForUpgrade(shooting.Upgrade);
                 shooting.Shoot(Singleton<BulletSpawner>.Instance, configuration, temppos, bulletDirection, movement.controllerId, coll, bulletEffect, level);

@@ -86,8 +86,8 @@ public class Zone : Singleton<Zone>, IEventReceiver<PlayerSpawningDoneEvent>, IE
 	private void CheckZone()
 	{
 		// Acts only on transitions. hasBeenInZone holds last frame's state, so damage and effects
-		// change once per crossing. New targets start false, so players spawned inside take the
-		// "entered" branch on their first frame.
+		// change once per crossing. New targets start with the state they spawned in, and those
+		// spawned outside get the damage and effect at spawn.
 		foreach (var target in targets)
 		{
 			bool isInZone = IsInZone(target.player);
@@ -200,11 +200,13 @@ public class Zone : Singleton<Zone>, IEventReceiver<PlayerSpawningDoneEvent>, IE
 
 		foreach (var player in e.players)
 		{
-			targets.Add(new Target { hasBeenInZone = false, player = player });
+			targets.Add(new Target { hasBeenInZone = IsInZone(player), player = player });
 
 			if (!IsInZone(player))
 			{
 				TargetsOutsideOfZone++;
+				player.gameObject.AddComponent<DamageOverTimeComponent>().DamageAmount = zoneDamage;
+				Instantiate(playerParticleEffect, player.transform);
 			}
 		}
 	}

@@ -8,10 +8,11 @@ using UnityEngine;
 using Xunit;
 using static Core.Shooting.BehaviourConfigurations;
 
-public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventReceiver<EntityDeathEvent>
+public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventReceiver<EntityDeathEvent>, IEventReceiver<PlayerSpawnedEvent>
 {
     private readonly List<float> hits = new();
     private readonly List<Component> deaths = new();
+    private int spawnedOutside = -1;
 
     public MatchTests() => EventBus.Register(this);
 
@@ -22,6 +23,11 @@ public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventRe
     }
 
     void IEventReceiver<EntityDeathEvent>.OnEvent(EntityDeathEvent e) => deaths.Add(e.entity);
+
+    void IEventReceiver<PlayerSpawnedEvent>.OnEvent(PlayerSpawnedEvent e)
+    {
+        if (e.player.id == spawnedOutside) e.player.transform.position = new Vector3(0, 0, 30);
+    }
 
     private static Player[] Players => PlayerPool.Instance.GetPlayers().OrderBy(p => p.id).ToArray();
     private static SimpleBullet[] Bullets => Object.FindObjectsOfType<SimpleBullet>();
@@ -179,17 +185,22 @@ public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventRe
     [Fact]
     public void TheZoneShrinksAndBurnsPlayersOutside()
     {
-        StartMatch(1);
+        spawnedOutside = 1;
+        StartMatch(2);
         var player = Players[0];
+        Assert.Equal(1, Zone.Instance.TargetsOutsideOfZone);
+        Assert.NotNull(Players[1].GetComponent<DamageOverTimeComponent>());
         player.transform.position = new Vector3(30, 0, 0);
         Run("run 1");
         Assert.Equal(90, player.Health.Value, 0.5f);
         Assert.Equal("Zone Effect", player.transform.GetChild(player.transform.childCount - 1).name);
+        Assert.Equal(2, Zone.Instance.TargetsOutsideOfZone);
 
         player.transform.position = Vector3.zero;
         Run("run 5.5");
         Assert.Null(player.GetComponent<DamageOverTimeComponent>());
         Assert.Equal(1, player.transform.childCount);
+        Assert.Equal(1, Zone.Instance.TargetsOutsideOfZone);
 
         var radius = Zone.Instance.GetRadius();
         Assert.Equal(20 - 15 * Time.timeSinceLevelLoad / 60, radius, 0.1f);
@@ -219,5 +230,6 @@ public class MatchTests : GameTest, IEventReceiver<HealthChangedEvent>, IEventRe
         Run("run 0.1");
         ring.GetParticles(particles);
         Assert.All(particles, p => Assert.Equal(0, p.position.z));
+        Assert.All(particles, p => Assert.Equal(0.5f, p.startSize3D.y));
     }
 }

@@ -9,14 +9,16 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Core.Shooting.BehaviourConfigurations;
 
-public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventReceiver<PointDistributionDoneEvent>
+public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventReceiver<PointDistributionDoneEvent>, IEventReceiver<PlayerScoreChangedEvent>
 {
     private readonly List<string> events = new();
+    private readonly int[] shownScores = new int[4];
 
     public RoundTests() => EventBus.Register(this);
 
     void IEventReceiver<RoundFinishedEvent>.OnEvent(RoundFinishedEvent e) => events.Add($"{e.roundsLeft} left: {string.Join(",", e.deathSequence)}");
     void IEventReceiver<PointDistributionDoneEvent>.OnEvent(PointDistributionDoneEvent e) => events.Add("points");
+    void IEventReceiver<PlayerScoreChangedEvent>.OnEvent(PlayerScoreChangedEvent e) => shownScores[e.playerId] = e.newScore;
 
     private static void Scroll(int controller, int direction, int times)
     {
@@ -37,9 +39,18 @@ public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventRe
         Run("run 0.6");
         Assert.Null(Find("Player 2"));
 
-        Run("debug SetAllPlayersReady", "debug KillFirstPlayer", "debug KillFirstPlayer");
+        Run("debug SetAllPlayersReady");
+        Assert.Equal(new[] { 1, 2, 3, 0 }, shownScores);
+        Run("debug KillFirstPlayer", "debug KillFirstPlayer");
         Assert.Equal("1 left: 0,1,2", events[2]);
         Assert.Equal(new[] { 2, 4, 6 }, new[] { 0, 1, 2 }.Select(ScoreManager.Instance.GetScore));
+
+        // Damage's last level, bought while the scroll to it still holds the list, leaves the list.
+        Scroll(3, -1, 8);
+        Run("press 3 Down", "run 0.3", "axis 3 LeftVertical -1", "axis 3 LeftVertical 0", "press 3 Down");
+        Assert.Equal(2, BulletConfigurationManager.PlayerConfigs[2].GetLevelForUpgrade(simpleDamage.Upgrade));
+        Assert.Equal(1, ScoreManager.Instance.GetScore(2));
+        Assert.Equal("Standard spell", Find<TMP_Text>("Spell Name 2").text);
     }
 
     [Fact]
@@ -86,7 +97,9 @@ public class RoundTests : GameTest, IEventReceiver<RoundFinishedEvent>, IEventRe
     public void TheGameEndsInTheMainMenuWhenTheRoundsRunOut()
     {
         StartMatch(2);
-        for (var round = 0; round < 3; round++) Run("debug KillFirstPlayer", "debug SetAllPlayersReady");
+        // Both players dying in the same frame end one round only.
+        Run("debug KillAllPlayers", "debug SetAllPlayersReady");
+        for (var round = 1; round < 3; round++) Run("debug KillFirstPlayer", "debug SetAllPlayersReady");
         Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(new[] { "2 left: 0,1", "points", "1 left: 0,1", "points" }, events);
         Assert.True(RoundManager.Instance == null && ScoreManager.Instance == null);
